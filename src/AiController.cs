@@ -198,6 +198,8 @@ public class AiController : MonoBehaviour
 
         if (distance_a > distance_b)
             return 1;
+        if (distance_a == distance_b)
+            return 0;
 
         return -1;
     }

@@ -25,6 +25,12 @@ public class GameManager : MonoBehaviour
         LocalDataManager.instance.InitLocalData();
 
         EventManager.On(ListenerType.USE_SKIN, UseSkin);
+        // A watched rewarded video grants its reward and holds interstitials back for a while.
+        IronSourceEvents.onRewardedVideoAdRewardedEvent += (placement) =>
+        {
+            NextCanShowInterstitialTime = Time.time + ShowRewardInterstitialTimeSpace;
+            EventManager.Send(ListenerType.REWARD_AD_COMPLETE);
+        };
 
         startPos = user_car.transform.position;
         startEulerAngles = user_car.transform.eulerAngles;
@@ -55,7 +61,7 @@ public class GameManager : MonoBehaviour
     {
         // Starts only from the menu screen and only when no round is running, so repeated calls do
         // nothing.
-        if (MainUI.instance.gameObject.activeSelf && !IsPlaying) {
+        if (MainUI.instance.transform.Find("view").gameObject.activeSelf && !IsPlaying) {
             StartGame();
         }
     }
@@ -126,6 +132,7 @@ public class GameManager : MonoBehaviour
             // The ad is shown only if loaded and Time.time has passed NextCanShowInterstitialTime.
             if (Time.time > NextCanShowInterstitialTime) {
                 IronSource.Agent.showInterstitial();
+                NextCanShowInterstitialTime = Time.time + ShowInterstitialTimeSpace;
             }
         }
     }
