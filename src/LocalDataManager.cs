@@ -135,14 +135,13 @@ public class LocalDataManager{
         _carProgress = DataUtil.GetInt("CarProgress");
         _musicEnable = DataUtil.GetBool("MusicEnable");
         _isOldUser= DataUtil.GetBool("IsOldUser");
-        // On first run the stored values are replaced by defaults, but only IsOldUser is written
-        // back, so the defaults persist once their setters are used.
+        // On first run the stored values are replaced by defaults, which the setters save.
         if (!_isOldUser)
         {
-            _skinId = 1;
-            _gold = 100;
-            _carProgress = 0;
-            _musicEnable = true;
+            SkinId = 1;
+            Gold = 100;
+            CarProgress = 0;
+            MusicEnable = true;
             _isOldUser = true;
             DataUtil.SetBool("IsOldUser", true);
             Debug.Log("新用户");
