@@ -50,7 +50,7 @@ public class LaunchTests
         Assert.Equal(100, LocalDataManager.instance.Gold);
         Assert.Equal(331, scene.Map.MapItemTrans.Count);
         Assert.Equal(6, scene.Cars.gameObjects.Count);
-        Assert.All(scene.Cars.gameObjects, car => Assert.Matches(@"model Car_([1-9]|[12]\d|3[0-5])\(", scene.Show()));
+        Assert.Equal(6, scene.Show().Split('\n').Count(line => System.Text.RegularExpressions.Regex.IsMatch(line, @"^car \d: .* model Car_([1-9]|[12]\d|3[0-5])\(Clone\)$")));
         Assert.Contains("menu: open, music icon on\n", scene.Show());
         Assert.Contains("初始化友盟成功", Launch.Log);
 
