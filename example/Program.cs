@@ -14,6 +14,13 @@ while (!EngineLoop.HasQuit && (line = Console.ReadLine()) != null)
     if (line.Trim() == "")
         continue;
     Console.WriteLine("> " + line);
-    scene.Run(line);
+    try
+    {
+        scene.Run(line);
+    }
+    catch (Exception e) when (e is FormatException || e is InvalidOperationException || e is IndexOutOfRangeException || e is ArgumentException)
+    {
+        Console.WriteLine("cannot run '" + line + "': " + e.Message);
+    }
     Console.WriteLine(scene.Show());
 }

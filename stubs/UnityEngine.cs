@@ -59,8 +59,6 @@ namespace UnityEngine
         public static void DestroyImmediate(Object obj) { Destroy(obj); }
 
         public static void DontDestroyOnLoad(Object target) { }
-
-        public override string ToString() { return name; }
     }
 
     public class GameObject : Object
