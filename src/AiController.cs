@@ -164,7 +164,7 @@ public class AiController : MonoBehaviour
         else if (recentDistance <= minRotationDistance || recentEmptyDistance <= maxRectDistance)
         {
 
-            if (Vector3.Cross(transform.forward, Vector3.zero).z > 0)
+            if (Vector3.Cross(transform.forward, Vector3.zero - transform.position).y > 0)
             {
                 turnRight = 1;
             }

@@ -28,10 +28,9 @@ public class MapItem : MonoBehaviour
 
     public void ResetItem()
     {
-        if (!anim.isPlaying)
-            return;
+        if (anim.isPlaying)
+            anim.Stop();
 
-        anim.Stop();
         // Samples time 0 of MapItemHide to put the tile back in its starting pose.
         anim["MapItemHide"].clip.SampleAnimation(this.gameObject, 0);
     }

@@ -34,12 +34,13 @@ public class MusicController : MonoBehaviour
         {
             if (!clip_start.isPlaying)
             {
-                PlayStart = false;
+                clip_start.Play();
+                PlayStart = true;
             }
         }
         else
         {
-            if (clip_move.isPlaying)
+            if (!clip_move.isPlaying)
             {
                 clip_move.Play();
             }

@@ -16,7 +16,7 @@ public class UserCarController : MonoBehaviour
     }
 
 
-    private void FixedUpdate()
+    private void Update()
     {
 		if(!GameManager.instance ||  !GameManager.instance.IsPlaying ){
 			return;

@@ -46,8 +46,12 @@ public class OtherJobsTests
         music.PlayCarPiaoYi();
         Assert.True(music.clip_piaoyi.isPlaying);
         music.CarJump();
-        music.CarDown();
         Assert.False(music.clip_start.isPlaying || music.clip_move.isPlaying || music.clip_piaoyi.isPlaying);
+        music.CarDown();
+        Assert.True(music.clip_start.isPlaying && !music.clip_move.isPlaying);
+        music.CarJump();
+        music.CarDown();
+        Assert.True(music.clip_move.isPlaying && !music.clip_start.isPlaying);
         music.PlayCarPiaoYi();
         music.StopCarPiaoYi();
         Assert.False(music.clip_piaoyi.isPlaying);

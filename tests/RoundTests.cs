@@ -78,6 +78,11 @@ public class RoundTests
         Assert.Equal(0, Wheel(scene, "1", 0).steerAngle);
         scene.Run("touch 2 MapItem_19", "step 1");
         Assert.Equal(-25, Wheel(scene, "1", 0).steerAngle);
+        // Turned so that the map's centre lies to its right, it turns right instead.
+        Rival(scene).transform.eulerAngles = new Vector3(0, 170, 0);
+        scene.Run("step 1");
+        Assert.Equal(25, Wheel(scene, "1", 0).steerAngle);
+        Rival(scene).transform.eulerAngles = new Vector3(0, 180, 0);
         Assert.Equal(0, Body(scene, "1").velocity.y);
         scene.Run("touch 2 MapItem_37", "step 1");
         Assert.Equal(8, Body(scene, "1").velocity.y);
