@@ -77,8 +77,8 @@ public class AiController : MonoBehaviour
 
         var from = new Vector2(transform.forward.x, transform.forward.z);
         var to = new Vector2();
-        float leftDistance = 0;
-        float rightDistance = 0;
+        float leftTileCount = 0;
+        float rightTileCount = 0;
         faceViews.Clear();
         viewTrans.ForEach((view_trans) =>
         {
@@ -103,14 +103,13 @@ public class AiController : MonoBehaviour
                     {
                         if (Vector3.Cross(transform.forward, view_trans.position).y > 0)
                         {
-                            // These are tile counts, not distances, taken only from intact tiles
-                            // off to the side.
-                            rightDistance += 1;
+                            // Only intact tiles off to the side are counted.
+                            rightTileCount += 1;
 
                         }
                         else
                         {
-                            leftDistance += 1;
+                            leftTileCount += 1;
                         }
                     }
                 }
@@ -120,10 +119,10 @@ public class AiController : MonoBehaviour
         faceViews.Sort(sortDistance);
 
 
-        // 99999 means no dropping tile ahead. recentEmptyDistance stays 0 when no intact tile lies
-        // ahead.
-        float recentDistance = 99999f;
-        float recentEmptyDistance = 0;
+        // 99999 means no dropping tile ahead. farthestIntactDistance stays 0 when no intact tile
+        // lies ahead.
+        float nearestDropDistance = 99999f;
+        float farthestIntactDistance = 0;
 
         for (var i = 0; i < faceViews.Count; i++)
         {
@@ -133,35 +132,35 @@ public class AiController : MonoBehaviour
             var distance = Vector3.Distance(view_trans.position, transform.position);
             if (mapItem.isPlaying())
             {
-                if (recentDistance == 99999f)
-                    recentDistance = distance;
+                if (nearestDropDistance == 99999f)
+                    nearestDropDistance = distance;
             }
             else
             {
-                if (distance > recentEmptyDistance)
-                    recentEmptyDistance = distance;
+                if (distance > farthestIntactDistance)
+                    farthestIntactDistance = distance;
             }
         }
 
         float turnRight = 0;
         // Jumps only when a dropping tile is within minJumpDistance and intact ground reaches at
         // least maxRectDistance ahead. nextCanJumpTime allows at most one jump per second.
-        if (recentDistance <= minJumpDistance && recentEmptyDistance >= maxRectDistance && Time.time > nextCanJumpTime)
+        if (nearestDropDistance <= minJumpDistance && farthestIntactDistance >= maxRectDistance && Time.time > nextCanJumpTime)
         {
             carController.Jump();
             nextCanJumpTime = Time.time + 1;
         }
-        else if (rightDistance < 10)
+        else if (rightTileCount < 10)
         {
             // Fewer than 10 intact tiles on the right steers right. The left check runs only when
             // the right has 10 or more.
             turnRight = 1;
         }
-        else if (leftDistance < 10)
+        else if (leftTileCount < 10)
         {
             turnRight = -1;
         }
-        else if (recentDistance <= minRotationDistance || recentEmptyDistance <= maxRectDistance)
+        else if (nearestDropDistance <= minRotationDistance || farthestIntactDistance <= maxRectDistance)
         {
 
             if (Vector3.Cross(transform.forward, Vector3.zero - transform.position).y > 0)
