@@ -144,8 +144,8 @@ public class GameManager : MonoBehaviour
 
     public void InitUserCar()
     {
-        int randomIndex = LocalDataManager.instance.SkinId;
-        GameObject modelPrefab = GameObject.Instantiate(Resources.Load<GameObject>("Car/Car_" + randomIndex));
+        int skinId = LocalDataManager.instance.SkinId;
+        GameObject modelPrefab = GameObject.Instantiate(Resources.Load<GameObject>("Car/Car_" + skinId));
         user_car.UpdateModel(modelPrefab);
     }
 
