@@ -47,11 +47,11 @@ public class CarsManager : MonoBehaviour
 
     private void randomCarSkin(GameObject car)
     {
-        UnityStandardAssets.Vehicles.Car.CarController car_CarController = car.GetComponent<UnityStandardAssets.Vehicles.Car.CarController>();
+        UnityStandardAssets.Vehicles.Car.CarController carController = car.GetComponent<UnityStandardAssets.Vehicles.Car.CarController>();
         // 随机取皮肤
         int randomIndex = UnityEngine.Random.Range(1, 36);
         GameObject modelPrefab = GameObject.Instantiate(Resources.Load<GameObject>("Car/Car_" + randomIndex));
-        car_CarController.UpdateModel(modelPrefab);
+        carController.UpdateModel(modelPrefab);
     }
 
     public void StartGame()
