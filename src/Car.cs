@@ -33,8 +33,5 @@ public class Car : MonoBehaviour
     void Update()
     {
 
-        float y = transform.position.y;
-
-
     }
 }
