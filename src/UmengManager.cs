@@ -4,7 +4,7 @@ using Umeng;
 public class UmengManager : MonoBehaviour
 {
     static string appkey;
-    static string platfrom;
+    static string platform;
 
     /// <summary>
     /// Keeps this object across scene loads so the pause, resume and quit callbacks keep firing.
@@ -17,9 +17,9 @@ public class UmengManager : MonoBehaviour
     void Start()
     {
         appkey = "YOUR_UMENG_APPKEY";
-        platfrom = "Android";
+        platform = "Android";
         Debug.Log("初始化友盟成功,appkey:" + appkey);
-        Analytics.StartWithAppKeyAndChannelId(appkey, platfrom);
+        Analytics.StartWithAppKeyAndChannelId(appkey, platform);
         Analytics.SetLogEnabled(true);//输出友盟日志
     }
 
